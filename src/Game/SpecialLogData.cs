@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameSettings;
 using UnityEngine.Events;
 
 namespace Game

@@ -225,7 +225,7 @@ namespace GameUI
             debugPanel.SetActive(!debugPanel.GetActive());
         }
 
-        public void ShowHelper(HelperType type, string text, UnityAction action)
+        public void ShowHelper(HelperType type, string text, UnityAction action = null)
         {
             _helper.SetText(type, text, action);
             _helper.Show();

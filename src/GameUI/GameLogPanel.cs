@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Game;
-using SDUI;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

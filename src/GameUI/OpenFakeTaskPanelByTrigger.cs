@@ -1,7 +1,5 @@
 using Controller;
-using DebugLog;
 using Game;
-using GameServices;
 using UnityEngine;
 
 namespace GameUI

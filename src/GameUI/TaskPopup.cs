@@ -1,4 +1,3 @@
-using SDUI;
 using System.Collections;
 using TMPro;
 using UnityEngine;

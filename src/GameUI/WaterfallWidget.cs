@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DebugLog;
 using Game;
 using UnityEngine;
 using UnityEngine.Events;

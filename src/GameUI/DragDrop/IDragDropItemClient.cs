@@ -1,0 +1,7 @@
+namespace GameUI.DragDrop
+{
+    public interface IDragDropItemClient
+    {
+        bool allowDragDrop { get; }
+    }
+}

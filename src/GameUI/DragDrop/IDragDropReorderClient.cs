@@ -1,0 +1,8 @@
+namespace GameUI.DragDrop
+{
+    public interface IDragDropReorderClient
+    {
+        void SetOrder(int order);
+        void ReportOrderChanged();
+    }
+}

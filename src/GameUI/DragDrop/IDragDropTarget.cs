@@ -1,0 +1,7 @@
+namespace GameUI.DragDrop
+{
+    public interface IDragDropTarget
+    {
+        bool dragTargetEnabled { get; }
+    }
+}

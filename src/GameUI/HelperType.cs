@@ -1,0 +1,9 @@
+namespace GameUI
+{
+    public enum HelperType
+    {
+        DefaultHelperType,
+        StartHelperType,
+        FinishLevelHelperType
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameUI
+{
+    public enum ResizerType
+    {
+        Square
+    }
+}

@@ -1,0 +1,9 @@
+namespace Utils
+{
+    public enum ControllerType
+    {
+        Unknown,
+        Task,
+        Character
+    }
+}
