@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A game loaded through the example's driver and played with its typed commands, on simulated
+    /// time. Commands that name nothing reachable fail the test.
+    /// </summary>
+    public sealed class Play
+    {
+        private readonly StringWriter _out = new StringWriter();
+        private int _read;
+
+        public Driver Driver { get; }
+        public Scene Scene => Driver.Scene;
+
+        public Play(string url = null, Action<Scene> inspector = null)
+        {
+            Driver = new Driver(_out, url);
+            inspector?.Invoke(Scene);
+        }
+
+        public string Screen => Driver.Screen();
+
+        /// <summary>What the game printed since the last call.</summary>
+        public string Printed()
+        {
+            var all = _out.ToString();
+            var text = all.Substring(_read);
+            _read = all.Length;
+            return text;
+        }
+
+        public Play Do(params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                var before = _out.ToString().Length;
+                Driver.Run(command);
+                var said = _out.ToString().Substring(before);
+                Assert.False(said.Contains("nothing reachable") || said.Contains(" names ") || said.Contains("usage"), command + ": " + said);
+            }
+            return this;
+        }
+
+        /// <summary>Runs frames until the screen shows the text.</summary>
+        public Play Until(string text, float seconds = 60)
+        {
+            for (var t = 0f; t < seconds; t += Driver.FrameTime)
+            {
+                if (Screen.Contains(text))
+                    return this;
+                Driver.Wait(Driver.FrameTime);
+            }
+            Assert.Fail($"after {seconds} s the screen does not show \"{text}\":\n{Screen}");
+            return this;
+        }
+
+        /// <summary>Waits for the button to be clickable, then clicks it.</summary>
+        public Play Click(string path, float seconds = 60) => Until(path + "]", seconds).Do("click " + path);
+
+        public Play ChooseGrade(string tab = "5-8") => Click("Tab " + tab).Do("click _buttonApply");
+
+        public Play CloseComics() => Click("Comics/_closeButton");
+
+        public Play ChooseHero(string hero = "Kate") => Click("ChooseCharacterPanel/" + hero).Do("click ChooseCharacterPanel/_apply");
+
+        /// <summary>Clicks through the open dialog to its end.</summary>
+        public Play PassDialog()
+        {
+            Until("DialogPanel/_nextButton]");
+            while (Screen.Contains("DialogPanel/_nextButton]"))
+                Do("click DialogPanel/_nextButton");
+            return this;
+        }
+
+        /// <summary>Clicks through every step of the tutorial.</summary>
+        public Play PassTutorial(GameUI.Tutorial tutorial)
+        {
+            var steps = tutorial.Get<System.Collections.Generic.List<TutorialStep>>("_steps").Count;
+            for (int step = 1; step <= steps; step++)
+                Click($"{tutorial.name}/Step{step}/Next");
+            return this;
+        }
+
+        /// <summary>From the start to the first level's gameplay tutorial being done.</summary>
+        public Play ToWaterfall(string hero = "Kate")
+        {
+            ChooseGrade().CloseComics().ChooseHero(hero).PassDialog().PassTutorial(Scene.WaterfallOverview).PassTutorial(Scene.GameplayTutorial);
+            return this;
+        }
+    }
+}
