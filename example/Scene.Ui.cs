@@ -178,6 +178,8 @@ namespace Example
             _taskWidget.GetComponent<DragDropReorder>().dragContentRoot = content;
 
             TopLogPanel = Widget<TopLogPanel>(log, "TopLogPanel", false, 0, 100);
+            // The open panel covers the world, so that presses do not reach the tasks under it.
+            Image(TopLogPanel.transform, "Background", null, 0, 0, 1600, 700).raycastTarget = true;
             TopLogPanel.Text("levelName");
             GameLogPanel.Button("closeTopPanelButton", "Close", TopLogPanel.transform);
             BuildWaterfallTopPanel(TopLogPanel.transform);

@@ -114,6 +114,11 @@ namespace Example
                 specialist.Put("_meshRenderer", skeleton.Add<MeshRenderer>()).sharedMaterial = new Material("specialist body");
                 specialist.Put("_animator", skeleton.Add<Animator>());
                 specialist.Put("_skeletonMecanim", skeleton.Add<SkeletonMecanim>());
+                // A character wrapper, as GameController.Init tells task wrappers from character ones.
+                var wrapper = Go("Wrapper", go.transform);
+                wrapper.layer = 8;
+                wrapper.Add<BoxCollider>();
+                wrapper.Add<ControllerWrapper>().Set("_controller", go);
                 specialist.Part<ParticleSystem>("_leftWorkParticles");
                 specialist.Part<ParticleSystem>("_rightWorkParticles");
                 specialist.Set("_selectMaterial", new Material("selected specialist"))

@@ -88,11 +88,43 @@ namespace Tests
             return this;
         }
 
-        /// <summary>From the start to the first level's gameplay tutorial being done.</summary>
+        /// <summary>
+        /// From the start to the first level's gameplay tutorial being done and the task panel it
+        /// opened closed again.
+        /// </summary>
         public Play ToWaterfall(string hero = "Kate")
         {
             ChooseGrade().CloseComics().ChooseHero(hero).PassDialog().PassTutorial(Scene.WaterfallOverview).PassTutorial(Scene.GameplayTutorial);
+            Driver.Wait(0.3f);
+            return Do("click TaskPanel");
+        }
+
+        /// <summary>Opens the task in the world, picks the specialist's tab (1 analyst, 2 programmer, 3 tester) and applies.</summary>
+        public Play Plan(string task, int tab)
+        {
+            Do("press " + task).Until("TaskPanel/_taskName: " + task);
+            return Do($"click SpecialistTab{tab}/_button", "click _applyButton");
+        }
+
+        /// <summary>Plans the first level right, and passes the start button's tutorial that follows.</summary>
+        public Play PlanWaterfall() =>
+            Plan("Collect requirements", 1).Plan("Write the code", 2).Plan("Test the site", 3).Click("StartButtonTutorial/Step1/Next");
+
+        /// <summary>Runs the planned mission, closing each task's result, up to the mission's result.</summary>
+        public Play RunToMissionResult(string resultDialog)
+        {
+            Do("click _startWorkTaskPoolButton");
+            while (!Screen.Contains(resultDialog + "/_successDescription"))
+            {
+                if (Screen.Contains("[Canvas/ResultDialog/_closeButton]"))
+                    Do("click ResultDialog/_closeButton");
+                Driver.Wait(Driver.FrameTime);
+                Assert.True(Time.time < 3600, "the run does not end");
+            }
             return this;
         }
+
+        /// <summary>The bottom log's slot at that place, counted from the left.</summary>
+        public static string Slot(int place) => $"BottomLogPanel/_content/TaskWidget(Clone)#{place}";
     }
 }
