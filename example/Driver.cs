@@ -24,13 +24,14 @@ namespace Example
 
         public Scene Scene { get; }
 
-        /// <summary>Loads the scene and runs its first second.</summary>
-        public Driver(TextWriter output, string url = null)
+        /// <summary>Loads the scene, lets the caller change its inspector values, and runs its first second.</summary>
+        public Driver(TextWriter output, string url = null, Action<Scene> inspector = null)
         {
             Engine.Reset();
             Engine.Output = _out = output;
             Engine.Url = url;
             Scene = Scene.Load();
+            inspector?.Invoke(Scene);
             Wait(1);
         }
 

@@ -252,16 +252,17 @@ namespace Example
 
             var startPanel = Widget<StartAgilePanel>(agile.transform, "StartAgilePanel");
             agile.Set("_startAgilePanel", startPanel);
-            startPanel.Part<RectTransform>("content");
-            var target = Ui("StartAgileTargetWidget", _templates).Add<StartAgileTargetWidget>();
+            startPanel.Part<RectTransform>("content").gameObject.Add<HorizontalLayoutGroup>().spacing = 10;
+            var target = Ui("StartAgileTargetWidget", _templates, 0, 0, 200, 60).Add<StartAgileTargetWidget>();
             target.Button("startTarget", "Start sprint");
             target.Text("missionName");
             startPanel.Set("startAgileTargetWidget", target);
 
             LevelWidget = Ui("LevelWidget", agile.transform, 0, -250, 600, 300).Add<LevelWidget>();
-            LevelWidget.gameObject.Add<GridLayoutGroup>();
-            LevelWidget.Part<RectTransform>("content");
-            LevelWidget.Part<ScrollRect>("_scrollRect");
+            // The grid is the slots' own parent: two slots a row, a row a sprint.
+            LevelWidget.gameObject.Add<GridLayoutGroup>().cellSize = new Vector2(300, 100);
+            LevelWidget.Set("content", LevelWidget.transform);
+            LevelWidget.Put("_scrollRect", LevelWidget.gameObject.Add<ScrollRect>());
             LevelWidget.Set("grid", LevelWidget.GetComponent<GridLayoutGroup>()).Set("taskWidget", _taskWidget)
                 .Set("lineCount", 3).Set("maxTaskCount", 2)
                 .Set("successSprite", Sprite("success")).Set("failSprite", Sprite("fail")).Set("inWorkSprite", Sprite("in work"));

@@ -124,5 +124,20 @@ namespace Tests
             none.Check(log);
             Assert.False(none.Result);
         }
+    
+        [Fact]
+        public void AgileLevelData_GetMission_CountsTheRootsThenTheirChildren()
+        {
+            var menu = Mission("Sprint: menu", 0.4f);
+            var levels = Mission("Sprint: levels", 0.3f);
+            var sounds = Mission("Sprint: sounds", 0.3f);
+            var level = new GameObject("Level").AddComponent<AgileLevelData>()
+                .Set("_missionWrappers", new List<MissionWrapper> { Node(menu, Node(levels), Node(sounds)) });
+
+            Assert.Same(menu, level.GetMission(0));
+            Assert.Same(levels, level.GetMission(1));
+            Assert.Same(sounds, level.GetMission(2));
+            Assert.Null(level.GetMission(-1));
+        }
     }
 }

@@ -21,8 +21,7 @@ namespace Tests
 
         public Play(string url = null, Action<Scene> inspector = null)
         {
-            Driver = new Driver(_out, url);
-            inspector?.Invoke(Scene);
+            Driver = new Driver(_out, url, inspector);
         }
 
         public string Screen => Driver.Screen();
@@ -99,10 +98,22 @@ namespace Tests
             return Do("click TaskPanel");
         }
 
+        /// <summary>
+        /// Straight to the second level, as the scene's level index and tutorial switch allow, up to
+        /// its start panel.
+        /// </summary>
+        public static Play Agile(string url = null)
+        {
+            var play = new Play(url, scene => scene.GameController.Set("_currentLevelIndex", 1).Set("_skipTutorial", true));
+            if (url == null)
+                play.ChooseGrade();
+            return play.CloseComics().ChooseHero().PassDialog().PassTutorial(play.Scene.AgileOverview);
+        }
+
         /// <summary>Opens the task in the world, picks the specialist's tab (1 analyst, 2 programmer, 3 tester) and applies.</summary>
         public Play Plan(string task, int tab)
         {
-            Do("press " + task).Until("TaskPanel/_taskName: " + task);
+            Do("wait 0.3", "press " + task).Until("TaskPanel/_taskName: " + task);
             return Do($"click SpecialistTab{tab}/_button", "click _applyButton");
         }
 
@@ -122,6 +133,16 @@ namespace Tests
                 Assert.True(Time.time < 3600, "the run does not end");
             }
             return this;
+        }
+
+        /// <summary>Starts the sprint from the start panel, plans its tasks and runs it up to its result.</summary>
+        public Play Sprint(string sprint, params (string task, int tab)[] plan)
+        {
+            var line = Until("missionName: " + sprint).Screen.Split('\n').First(l => l.EndsWith("missionName: " + sprint));
+            Click(line.Substring(0, line.IndexOf("/missionName")) + "/startTarget");
+            foreach (var (task, tab) in plan)
+                Plan(task, tab);
+            return RunToMissionResult("_agileParent");
         }
 
         /// <summary>The bottom log's slot at that place, counted from the left.</summary>

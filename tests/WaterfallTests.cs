@@ -134,7 +134,7 @@ namespace Tests
         {
             var play = new Play().ToWaterfall().PlanWaterfall();
             play.Printed();
-            play.Do("click _startWorkTaskPoolButton");
+            play.Do("click _startWorkTaskPoolButton", "wait 0.2");
             Assert.Contains("[Canvas/GameLogPanel/BottomLogPanel/_stopWorkTaskPoolButton]", play.Screen);
             Assert.DoesNotContain("_startWorkTaskPoolButton", play.Screen);
             Assert.Contains("sound: work music", play.Screen);

@@ -60,12 +60,12 @@ namespace Game
                 GameMission gameMission = null;
                 for (int i = 0; i < missionWrappers.Count; i++)
                 {
-                    gameMission = GetMission(missionWrappers, ref index);
+                    gameMission = GetMission(missionWrappers[i].GetMissionWrappers(), ref index);
                 }
 
                 return gameMission;
             }
-            return _missionWrappers[index].GetMission();
+            return missionWrappers[index].GetMission();
         }
 
         /// <summary>

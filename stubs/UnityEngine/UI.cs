@@ -136,9 +136,26 @@ namespace UnityEngine.UI
         private void LateUpdate() => Layout();
     }
 
+    /// <summary>Lays its active children out in cells, row by row from its top left, as many a row as fit its width.</summary>
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize = new Vector2(100, 100);
+
+        internal override void Layout()
+        {
+            var size = (transform as RectTransform).sizeDelta;
+            var columns = cellSize.x > 0 && size.x >= cellSize.x ? (int)(size.x / cellSize.x) : 1;
+            var cell = 0;
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                var child = transform.GetChild(i);
+                if (!child.gameObject.activeSelf)
+                    continue;
+                child.localPosition = new Vector3(-size.x / 2 + (cell % columns + 0.5f) * cellSize.x,
+                    size.y / 2 - (cell / columns + 0.5f) * cellSize.y, child.localPosition.z);
+                cell++;
+            }
+        }
     }
 
     /// <summary>Lays its active children out left to right from its left edge, each by its width.</summary>
