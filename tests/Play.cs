@@ -43,6 +43,7 @@ namespace Tests
                 Driver.Run(command);
                 var said = _out.ToString().Substring(before);
                 Assert.False(said.Contains("nothing reachable") || said.Contains(" names ") || said.Contains("usage"), command + ": " + said);
+                Assert.Empty(Engine.Errors);
             }
             return this;
         }
@@ -56,7 +57,7 @@ namespace Tests
                     return this;
                 Driver.Wait(Driver.FrameTime);
             }
-            Assert.Fail($"after {seconds} s the screen does not show \"{text}\":\n{Screen}");
+            Assert.Fail($"after {seconds} s the screen does not show \"{text}\":\n{Screen}\n{string.Join("\n", Engine.Errors)}");
             return this;
         }
 

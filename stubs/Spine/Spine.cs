@@ -5,26 +5,12 @@ using System.Collections.Generic;
 
 namespace Spine
 {
-    public class TrackEntry
-    {
-        public TrackEntry(string animation, bool loop)
-        {
-            Animation = animation;
-            Loop = loop;
-        }
-
-        public string Animation { get; }
-        public bool Loop { get; }
-    }
-
+    /// <summary>Keeps the name of the current animation of each track.</summary>
     public class AnimationState
     {
-        private readonly Dictionary<int, TrackEntry> _tracks = new Dictionary<int, TrackEntry>();
+        private readonly Dictionary<int, string> _tracks = new Dictionary<int, string>();
 
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) =>
-            _tracks[trackIndex] = new TrackEntry(animationName, loop);
-
-        public TrackEntry GetCurrent(int trackIndex) => _tracks.TryGetValue(trackIndex, out var entry) ? entry : null;
+        public void SetAnimation(int trackIndex, string animationName, bool loop) => _tracks[trackIndex] = animationName;
 
         public void ClearTracks() => _tracks.Clear();
     }

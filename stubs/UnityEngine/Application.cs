@@ -41,8 +41,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Engine.Output.WriteLine(message);
 
-        public static void LogWarning(object message) => Engine.Output.WriteLine(message);
-
         public static void LogError(object message)
         {
             Engine.Errors.Add(message?.ToString());

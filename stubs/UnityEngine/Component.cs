@@ -24,19 +24,11 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }

@@ -75,6 +75,22 @@ namespace UnityEngine.EventSystems
     {
         private readonly List<GameObject> _hovered = new List<GameObject>();
 
+        /// <summary>Runs the handlers of that kind on the object; an exception is logged, as in Unity.</summary>
+        private static void Execute<T>(GameObject go, Action<T> handle)
+        {
+            foreach (var h in Handlers<T>(go).ToArray())
+            {
+                try
+                {
+                    handle(h);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
         private static IEnumerable<T> Handlers<T>(GameObject go) =>
             go.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled);
 
@@ -95,8 +111,7 @@ namespace UnityEngine.EventSystems
             var data = Data(go);
             var target = HandlerAbove<IPointerClickHandler>(go);
             if (target != null)
-                foreach (var h in Handlers<IPointerClickHandler>(target).ToArray())
-                    h.OnPointerClick(data);
+                Execute<IPointerClickHandler>(target, h => h.OnPointerClick(data));
         }
 
         /// <summary>The pointer moves onto the object: what it left gets exit, what it entered gets enter.</summary>
@@ -112,14 +127,12 @@ namespace UnityEngine.EventSystems
                 chain.Add(t.gameObject);
             var data = Data(go ?? left);
             foreach (var old in _hovered.Where(o => o && !chain.Contains(o)).ToArray())
-                foreach (var h in Handlers<IPointerExitHandler>(old).ToArray())
-                    h.OnPointerExit(data);
+                Execute<IPointerExitHandler>(old, h => h.OnPointerExit(data));
             var entered = chain.Where(o => !_hovered.Contains(o)).Reverse().ToArray();
             _hovered.Clear();
             _hovered.AddRange(chain);
             foreach (var o in entered)
-                foreach (var h in Handlers<IPointerEnterHandler>(o).ToArray())
-                    h.OnPointerEnter(data);
+                Execute<IPointerEnterHandler>(o, h => h.OnPointerEnter(data));
         }
 
         /// <summary>
@@ -133,18 +146,15 @@ namespace UnityEngine.EventSystems
                 return;
             var from = (Vector2)go.transform.position;
             var data = Data(go);
-            foreach (var h in Handlers<IBeginDragHandler>(target).ToArray())
-                h.OnBeginDrag(data);
+            Execute<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
             afterStep?.Invoke();
             for (int i = 1; i <= steps; i++)
             {
                 data.position = from + (to - from) * ((float)i / steps);
-                foreach (var h in Handlers<IDragHandler>(target).ToArray())
-                    h.OnDrag(data);
+                Execute<IDragHandler>(target, h => h.OnDrag(data));
                 afterStep?.Invoke();
             }
-            foreach (var h in Handlers<IEndDragHandler>(target).ToArray())
-                h.OnEndDrag(data);
+            Execute<IEndDragHandler>(target, h => h.OnEndDrag(data));
         }
     }
 }

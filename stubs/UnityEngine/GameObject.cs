@@ -15,10 +15,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// A RectTransform among the types makes the object's transform a RectTransform; the other
         /// types are added as components.
@@ -29,7 +25,6 @@ namespace UnityEngine
             var rect = components.Contains(typeof(RectTransform));
             var t = rect ? new RectTransform() : new Transform();
             t.gameObject = this;
-            t.name = name;
             this.components.Add(t);
             Engine.Register(this, t);
             foreach (var type in components)
@@ -38,8 +33,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-
-        public GameObject gameObject => this;
 
         public bool activeSelf => _activeSelf;
 

@@ -65,7 +65,6 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -180,8 +179,6 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0, 1);
 
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-
-        public static float Lerp(float a, float b, float t) => a + (b - a) * t;
     }
 
     public static class Random
@@ -193,9 +190,6 @@ namespace UnityEngine
         /// <summary>The maximum is excluded.</summary>
         public static int Range(int minInclusive, int maxExclusive) =>
             maxExclusive <= minInclusive ? minInclusive : s_random.Next(minInclusive, maxExclusive);
-
-        public static float Range(float minInclusive, float maxInclusive) =>
-            minInclusive + (float)s_random.NextDouble() * (maxInclusive - minInclusive);
     }
 
     [Serializable]
