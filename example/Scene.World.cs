@@ -168,6 +168,7 @@ namespace Example
                 ("Write the code", JobType.Programmer, "Programming", "The programmer built every page of the site."),
                 ("Test the site", JobType.Tester, "Testing", "The tester checked every page: the site is ready."));
             Level1.Set("_gameMission", site);
+            site.Set("_finishDialog", Dialog("Website done", "The website is done.", "Every phase in its turn!"));
             Level1.AddItem("_missionPhases", ("_countTask", 1), ("_phaseName", "Analysis"));
             Level1.AddItem("_missionPhases", ("_countTask", 2), ("_phaseName", "Development"));
 

@@ -253,5 +253,20 @@ namespace Tests
             Assert.Contains("ResultDialog/_closeButton/_buttonText: Close", play.Screen);
             Assert.DoesNotContain("TaskPanel/_taskName", play.Screen);
         }
+    
+        [Fact]
+        public void TheLogsSlotSelection_TakesTheNextEmptySlotBelow_ThenTheFirstAbove()
+        {
+            var play = new Play().ToWaterfall().Do("click " + Play.Slot(1));
+            Assert.Contains(Play.Slot(1) + "/_topImage: <slot selected>", play.Screen);
+            play.Plan("Collect requirements", 1);
+            Assert.Contains(Play.Slot(1) + "/_taskName: Collect requirements", play.Screen);
+            Assert.Contains(Play.Slot(2) + "/_topImage: <slot selected>", play.Screen);
+            play.Plan("Write the code", 2);
+            Assert.Contains(Play.Slot(0) + "/_topImage: <slot selected>", play.Screen);
+            play.Plan("Test the site", 3);
+            Assert.Contains(Play.Slot(0) + "/_taskName: Test the site", play.Screen);
+            Assert.DoesNotContain("<slot selected>", play.Screen);
+        }
     }
 }
