@@ -217,7 +217,7 @@ namespace Example
                 if (!(go.transform is RectTransform) || !go.activeInHierarchy || !OnScreen(go.transform.position))
                     continue;
                 var button = go.GetComponent<Button>();
-                if (button != null && button.IsClickable() && !Covered(go, view))
+                if (button != null && button.IsClickable() && CanvasGroup.IsVisible(go) && !Covered(go, view))
                     sb.AppendLine($"[{path}]");
                 var text = go.GetComponent<TMP_Text>();
                 if (text != null && text.IsVisible() && !string.IsNullOrWhiteSpace(text.text))

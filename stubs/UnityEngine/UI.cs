@@ -73,8 +73,8 @@ namespace UnityEngine.UI
         /// <summary>Interactable, and so is every CanvasGroup above it.</summary>
         public bool IsInteractable() => interactable && CanvasGroup.Above(gameObject).All(g => g.interactable);
 
-        /// <summary>What a pointer can press: visible, interactable and not behind a group that blocks no raycasts.</summary>
-        public bool IsClickable() => isActiveAndEnabled && IsInteractable() && CanvasGroup.IsVisible(gameObject) && CanvasGroup.TakesInput(gameObject);
+        /// <summary>Active, enabled and interactable, and every CanvasGroup above it lets input through.</summary>
+        public bool IsClickable() => isActiveAndEnabled && IsInteractable() && CanvasGroup.TakesInput(gameObject);
     }
 
     public class Button : Selectable, IPointerClickHandler
