@@ -29,7 +29,7 @@ namespace Tests
             Assert.Contains(Rows + "Row1/_title: 1.", screen);
             Assert.Contains(Rows + "Row3/_title: 3.", screen);
             Assert.Contains(Rows + "Row1/_position/StartAgilePanel/content/StartAgileTargetWidget(Clone)/missionName: Sprint: menu", screen);
-            Assert.Single(screen.Split('\n').Where(l => l.Contains("missionName")));
+            Assert.Single(screen.Split('\n'), l => l.Contains("missionName"));
             Assert.DoesNotContain("closeTopPanelButton", screen);
 
             play.Click("StartAgileTargetWidget(Clone)/startTarget");

@@ -64,13 +64,8 @@ namespace UnityEngine
                 case GameObject go:
                     return Cloner.CloneGameObject(go);
                 case Component c:
-                    var clone = Cloner.CloneGameObject(c.gameObject, out var map);
+                    Cloner.CloneGameObject(c.gameObject, out var map);
                     return map[c];
-                case ScriptableObject so:
-                    var copy = ScriptableObject.CreateInstance(so.GetType());
-                    Serializer.CopyFields(so, copy, new Dictionary<Object, Object>());
-                    copy.name = so.name + "(Clone)";
-                    return copy;
                 default:
                     throw new ArgumentException("The Object to instantiate is null or not supported.");
             }

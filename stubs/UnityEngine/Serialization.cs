@@ -23,7 +23,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
                 list.AddRange(t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(f => !f.IsInitOnly && !f.IsNotSerialized &&
+                    .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) &&
                                 (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) &&
                                 IsSerializable(f.FieldType)));
             }
@@ -43,7 +43,7 @@ namespace UnityEngine
         }
 
         private static bool IsPlainSerializable(Type t) =>
-            t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0 &&
+            t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) &&
             !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
 
         /// <summary>Null strings, lists, serializable classes and events get what Unity's loader gives them.</summary>
