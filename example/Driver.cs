@@ -80,7 +80,7 @@ namespace Example
                     break;
                 case "point":
                 case "press":
-                    var target = Find(arg, WorldPoint);
+                    var target = Find(arg, o => WorldPoint(o) != null, View());
                     if (target != null)
                         Engine.SetMouse(WorldPoint(target).Value, verb == "press");
                     break;
@@ -106,7 +106,7 @@ namespace Example
         private void Ui(string path, Action<GameObject> act)
         {
             var view = View();
-            var go = Find(path, o => UiReachable(o, view) ? (Vector3?)o.transform.position : null);
+            var go = Find(path, o => UiReachable(o, view), view);
             if (go != null)
                 act(go);
         }
@@ -169,9 +169,9 @@ namespace Example
         private static bool OnScreen(Vector3 p) => p.x >= 0 && p.x <= UnityEngine.Screen.width && p.y >= 0 && p.y <= UnityEngine.Screen.height;
 
         /// <summary>The one reachable object whose path is the given one or ends with it.</summary>
-        private GameObject Find(string path, Func<GameObject, Vector3?> reachable)
+        private GameObject Find(string path, Func<GameObject, bool> reachable, List<(string path, GameObject go)> view)
         {
-            var found = View().Where(p => (p.path == path || p.path.EndsWith("/" + path)) && reachable(p.go) != null).ToList();
+            var found = view.Where(p => (p.path == path || p.path.EndsWith("/" + path)) && reachable(p.go)).ToList();
             if (found.Count == 1)
                 return found[0].go;
             _out.WriteLine(found.Count == 0

@@ -173,8 +173,8 @@ namespace Example
             pulse.duration = 0.5f;
             bottom.Button("_stopWorkTaskPoolButton", "Stop").gameObject.SetActive(false);
             bottom.Get<List<Button>>("_openTopPanelButtons").Add(Button(bottom.transform, "PlanButton", "Plan"));
-            bottom.Set("_prefab", _taskWidget).Set("_successSprite", Sprite("success")).Set("_failSprite", Sprite("fail"))
-                .Set("_inWorkSprite", Sprite("in work"));
+            bottom.Set("_prefab", _taskWidget);
+            Results(bottom);
             _taskWidget.GetComponent<DragDropReorder>().dragContentRoot = content;
 
             TopLogPanel = Widget<TopLogPanel>(log, "TopLogPanel", false, 0, 100);
@@ -198,7 +198,8 @@ namespace Example
                 .Set("_buttonStartAnimation", pulse);
         }
 
-        private void Results(object owner)
+        /// <summary>The result icons of a log panel's slots.</summary>
+        private static void Results(object owner)
         {
             owner.Set("_successSprite", Sprite("success")).Set("_failSprite", Sprite("fail")).Set("_inWorkSprite", Sprite("in work"));
         }
