@@ -115,7 +115,7 @@ namespace Example
         /// Shown, on screen, not behind a group that lets no pointer through, and not covered by a
         /// raycast-target graphic drawn after it (a dialog's blocker, say).
         /// </summary>
-        private static bool UiReachable(GameObject go, List<(string path, GameObject go)> view)
+        private bool UiReachable(GameObject go, List<(string path, GameObject go)> view)
         {
             if (!(go.transform is RectTransform) || !CanvasGroup.IsVisible(go) || !OnScreen(go.transform.position))
                 return false;
@@ -125,21 +125,13 @@ namespace Example
             return !Covered(go, view);
         }
 
-        private static bool Covered(GameObject go, List<(string path, GameObject go)> view)
+        /// <summary>Whether the canvas's raycaster finds, at the object's place, a graphic drawn after it and not part of it.</summary>
+        private bool Covered(GameObject go, List<(string path, GameObject go)> view)
         {
+            var hits = new List<RaycastResult>();
+            Scene.GUIManager.GetComponent<GraphicRaycaster>().Raycast(new PointerEventData(EventSystem()) { position = go.transform.position }, hits);
             var index = view.FindIndex(v => v.go == go);
-            var p = go.transform.position;
-            for (int i = index + 1; i < view.Count; i++)
-            {
-                var g = view[i].go.GetComponent<Graphic>();
-                if (g == null || !g.raycastTarget || !g.IsVisible() || Below(g.transform, go.transform))
-                    continue;
-                var size = Vector3.Scale(g.rectTransform.sizeDelta, g.transform.lossyScale);
-                var c = g.transform.position;
-                if (Math.Abs(p.x - c.x) < Math.Abs(size.x) / 2 && Math.Abs(p.y - c.y) < Math.Abs(size.y) / 2)
-                    return true;
-            }
-            return false;
+            return hits.Any(h => view.FindIndex(v => v.go == h.gameObject) > index && !Below(h.gameObject.transform, go.transform));
         }
 
         private static bool Below(Transform t, Transform ancestor)
