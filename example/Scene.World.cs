@@ -269,7 +269,7 @@ namespace Example
             return mission;
         }
 
-        /// <summary>A task and its object: the collider to press, camera points, normal and used looks, a work point.</summary>
+        /// <summary>A task and its object: the collider to press, camera points, normal and used looks, two work points.</summary>
         private GameTask Task(Transform mission, float x, (string name, JobType job, string skill, string success) info, int index)
         {
             var go = Go(info.name, mission, x, 0, 1);
@@ -295,6 +295,7 @@ namespace Example
             Look(wrapper.Part<Transform>("_usedState"), info.name + " done").gameObject.SetActive(false);
             wrapper.Set("_fadeAnimationState", obj.Add<DOTweenAnimation>());
             wrapper.AddItem("_workPoints", ("_transform", Go("WorkPoint", obj.transform, 0, 0, -1.5f).transform));
+            wrapper.AddItem("_workPoints", ("_transform", Go("SpareWorkPoint", obj.transform, 1.5f, 0, -1.5f).transform));
             wrapper.Part<Transform>("_iconAnchor").localPosition = new Vector3(0, 1, 1.2f);
             wrapper.Part<ParticleSystem>("_changeStateParticleSystem");
             wrapper.Get<List<SpriteRendererControl>>("_hideObjects").Add(Look(Go("Wall", obj.transform, 0, 1, -0.8f).transform, "wall"));

@@ -198,6 +198,9 @@ namespace Tests
             play.Do("click _startWorkTaskPoolButton");
             Assert.Contains("Helper/Body/_text: Clear the failed tasks from the log before you start again.", play.Screen);
             Assert.Contains("sound: construct music", play.Screen);
+
+            // Planned again right, the run goes on: the programmer left on the task steps aside.
+            play.Click("Helper/Body/_button").Plan("Collect requirements", 1).RunToMissionResult("_waterwallParent");
         }
 
         [Fact]
