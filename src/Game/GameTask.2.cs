@@ -122,7 +122,7 @@ namespace Game
         {
             // Falls back to the wrapper's own transform, and then to the world origin, when there
             // is no work point transform.
-            Transform workPointTransform = _objectWrapper?.GetWorkPoint().GetTransform();
+            Transform workPointTransform = _objectWrapper?.GetWorkPoint()?.GetTransform();
             if (workPointTransform == null)
             {
                 workPointTransform = _objectWrapper?.transform;

@@ -58,7 +58,7 @@ namespace Game
             {
                 index = index - missionWrappers.Count;
                 GameMission gameMission = null;
-                for (int i = 0; i < missionWrappers.Count; i++)
+                for (int i = 0; i < missionWrappers.Count && gameMission == null; i++)
                 {
                     gameMission = GetMission(missionWrappers[i].GetMissionWrappers(), ref index);
                 }

@@ -152,7 +152,8 @@ namespace Game
             _agent?.SetDestination(position);
 
             // The loop id is kept so StopSoundMove can stop it on arrival or when movement is
-            // disabled.
+            // disabled; a loop still playing from an earlier walk is stopped first.
+            StopSoundMove();
             _soundId = _soundManager.PlaySoundLoop(_moveSound);
 
             yield return CheckArrivedPosition(position, () =>
@@ -172,8 +173,8 @@ namespace Game
             while (arrivedTask == false)
             {
                 // calculate distance without height differences
-                var distance = Mathf.Abs(Vector3.Distance(transform.position, position) -
-                                         Mathf.Abs(transform.position.y - position.y));
+                var distance = Vector3.Distance(
+                    new Vector3(transform.position.x, position.y, transform.position.z), position);
 
                 if (distance < MIN_DISTANCE_TO_TARGET)
                 {
@@ -288,7 +289,8 @@ namespace Game
             _leftWorkParticles?.Stop(withChildren: true, stopBehavior: ParticleSystemStopBehavior.StopEmittingAndClear);
             _rightWorkParticles?.Stop(withChildren: true, stopBehavior: ParticleSystemStopBehavior.StopEmittingAndClear);
 
-            _animator?.SetInteger(DIRECTION_ANIMATOR_PARAMETR, 0);
+            _dirLast = 0;
+            _animator?.SetInteger(DIRECTION_ANIMATOR_PARAMETR, _dirLast);
             _animator?.SetTrigger(NEW_DIRECTION_ANIMATOR_PARAMETR);
             _animator?.SetBool(ACTION_ANIMATOR_PARAMETR, false);
         }

@@ -90,9 +90,9 @@ namespace GameSound
             if (audioModel == null)
                 return -1;
 
-            // New sources are refused only once the count exceeds the cap, so up to
-            // _maxSourceCount + 1 can exist.
-            if (_sources.Count > _maxSourceCount && _freeSources.Count <= 0)
+            // New sources are refused once the count reaches the cap, so at most _maxSourceCount
+            // exist.
+            if (_sources.Count >= _maxSourceCount && _freeSources.Count <= 0)
             {
                 Debug.Log("Too much sounds");
                 return -1;
@@ -140,8 +140,10 @@ namespace GameSound
             if (!enable)
             {
                 // Stores the current level so turning sounds back on restores it rather than a
-                // fixed value.
-                _audioMixer.GetFloat(_volumeParamName, out _volumeSound);
+                // fixed value; a level already switched off is not stored over it.
+                _audioMixer.GetFloat(_volumeParamName, out var volume);
+                if (volume != _minValue)
+                    _volumeSound = volume;
                 _audioMixer.SetFloat(_volumeParamName, _minValue);
             }
             else

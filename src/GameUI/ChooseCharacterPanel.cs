@@ -92,7 +92,8 @@ namespace GameUI
 				}
 			);
 
-			// Each call adds a further listener rather than replacing the old one.
+			// The listener is removed first, so a further call does not add it twice.
+			_apply.onClick.RemoveListener(OnApply);
 			_apply.onClick.AddListener(OnApply);
 			_openWindow?.Invoke();
 		}

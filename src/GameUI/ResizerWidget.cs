@@ -36,12 +36,12 @@ namespace GameUI
                         // gives a scale of 2 and a size of 200 along that axis with 100 across.
                         scale = baseElement.rect.width / widthCurrentRectTransform;
 
-                        rectTransform.sizeDelta = new Vector2(heightCurrentRectTransform * scale, baseElement.rect.width);
+                        rectTransform.sizeDelta = new Vector2(baseElement.rect.width, heightCurrentRectTransform * scale);
                     }
                     else
                     {
                         scale = baseElement.rect.height / heightCurrentRectTransform;
-                        rectTransform.sizeDelta = new Vector2(baseElement.rect.height, widthCurrentRectTransform * scale);
+                        rectTransform.sizeDelta = new Vector2(widthCurrentRectTransform * scale, baseElement.rect.height);
                     }
 
                     break; 

@@ -117,11 +117,12 @@ namespace GameUI
         public void Init(UnityAction apply)
         {
             // Resets the fill count, so tabs are overwritten from index 0 on the next
-            // AddSpecialist; it does not hide tabs that were filled before.
+            // AddSpecialist, and hides the tabs filled before until they are filled again.
             _filledSpecCount = 0;
             _selectType = SelectType.None;
             _apply = apply;
             _specTabs.ForEach(sT => sT.SetActiveSpesialict(false));
+            _specTabs.ForEach(chT => chT.gameObject.SetActive(false));
             _descriptionSpesialist.SetText("");
             // Apply stays disabled until a tab is clicked or SetSpecialistSelected marks one.
             _applyButton.interactable = false;

@@ -110,8 +110,9 @@ namespace GameUI
 
         public void Clear()
         {
-            // Clear does not remove the camera listener or drop the setter, so pointer events
-            // still reach the old setter.
+            // Clear removes the camera listener, which Init adds again, but does not drop the setter,
+            // so pointer events still reach the old setter.
+            _cameraBehaviour?.RemoveListenerTransformCamera(TransformUpdate);
             _used = false;
             _background.color = _activeColor;
             _finished.enabled = false;

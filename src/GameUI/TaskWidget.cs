@@ -108,12 +108,12 @@ namespace GameUI
             // Clear runs before the base scale and position are captured, so the body transform is
             // read in its unselected state.
             Clear();
-            SetSelect(false);
-            SetOverSelect(false);
-            // SetSelect(false) has just put the body at its current scale and position, so these
-            // become the reference values that selection scales and offsets from.
+            // The body's layout scale and position become the reference values that selection
+            // scales and offsets from, before SetSelect(false) puts the body there.
             _baseScale = _bodyImage.transform.localScale;
             _basePosition = _bodyImage.transform.localPosition;
+            SetSelect(false);
+            SetOverSelect(false);
 
             // Missing arrows are skipped, so the list may hold fewer than four entries.
             _arrows.Clear();
@@ -186,8 +186,8 @@ namespace GameUI
         }
 
         /// <summary>
-        /// Returns the slot to its empty state: ids become -1, the icons are hidden, and the clear
-        /// button stays visible but cannot be clicked.
+        /// Returns the slot to its empty state: ids become -1, the task and its finished flag are
+        /// dropped, the icons are hidden, and the clear button stays visible but cannot be clicked.
         /// </summary>
         public void Clear()
         {
@@ -202,6 +202,8 @@ namespace GameUI
             _clearButton.interactable = false;
 
             _inited = false;
+            _model = null;
+            _finished = false;
         }
 
         /// <summary>
@@ -251,8 +253,8 @@ namespace GameUI
         }
 
         /// <summary>
-        /// Updates the specialist and result but always applies the finished sprites, whatever the
-        /// value of finished. The clear button is hidden only for finished tasks.
+        /// Updates the specialist and result, and applies the finished sprites only for finished
+        /// tasks. The clear button is hidden only for finished tasks.
         /// </summary>
         public void Refresh(LoggedTask model, Sprite iconResult, bool finished,
             UnityAction clickFinished)
@@ -274,8 +276,8 @@ namespace GameUI
 
             _clickFinished = clickFinished;
             _clearButton.gameObject.SetActive(!finished);
-            _topImage.sprite = _finishedTop;
-            _bodyImage.sprite = _finishedBody;
+            _topImage.sprite = _finished ? _finishedTop : (_select ? _highlightTop : _normalTop);
+            _bodyImage.sprite = _finished ? _finishedBody : (_select ? _highlightBody : _normalBody);
         }
 
         private void OnClick()

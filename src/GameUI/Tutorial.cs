@@ -18,6 +18,7 @@ namespace GameUI
         public void StartOverview()
         {
             SetActive(true);
+            _currentStep = -1;
             ShowNextStep();
         }
 

@@ -171,14 +171,13 @@ namespace GameUI
 
         public void AddTask(LoggedTask loggedTask)
         {
-            // A task whose order is past the pool size is dropped. A negative order or an empty
-            // container would throw here.
+            // A task whose order is outside the pool, or whose container is empty, is dropped.
             if (loggedTask.order >= _pool.Count)
             {
                 return;
             }
 
-            var w = _pool[loggedTask.order].GetChild(0).GetComponent<TaskWidget>();
+            var w = GetWidgetByOrder(loggedTask.order);
             if (w == null)
             {
                 return;

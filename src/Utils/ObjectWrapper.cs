@@ -102,8 +102,8 @@ namespace Utils
 			state.gameObject.SetActive(true);
 
 			var tmp = state.gameObject.GetComponentsInChildren<SpriteRendererControl>();
-			if (control == null)
-				control = new List<SpriteRendererControl>();
+			// A new list each time, so a state set later replaces the controls of the one before.
+			control = new List<SpriteRendererControl>();
 
 			if (tmp.Length > 0)
 				control.AddRange(tmp);

@@ -47,9 +47,10 @@ namespace Utils
 			foreach (var anim in _tweenAnimations)
 			{
 				anim.DORewind();
-				// The new duration is kept and used by later calls to Play() as well.
+				// The tween is built again so the new duration takes effect; later calls to Play()
+				// keep it as well.
 				anim.duration = time;
-				anim.DOPlay();
+				anim.RecreateTweenAndPlay();
 			}
 		}
 	}

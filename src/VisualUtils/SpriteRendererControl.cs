@@ -48,6 +48,8 @@ namespace VisualUtils
 				// fade-in has finished.
 				if (target == 0)
 				{
+					// A fade-in still waiting to restart the animations is stopped.
+					StopAllCoroutines();
 					// The fade material, when enabled, goes on before the tween so the alpha
 					// change is visible.
 					_skeletonAnimations.ForEach(s => s.enabled = false);

@@ -20,6 +20,14 @@ namespace VisualUtils
             RotateToCamera();
         }
 
+        private void OnDestroy()
+        {
+            // The camera keeps its listeners, so this one goes with the sprite.
+            var camera = Camera.main;
+            if (camera != null)
+                camera.GetComponent<CameraBehaviour>()?.RemoveListenerTransformCamera(RotateToCamera);
+        }
+
         private void RotateToCamera()
         {
             // The local rotation is set to the camera's world rotation, so the result matches the

@@ -1,6 +1,6 @@
 // Stand-in for DOTween Pro's animation component: when it starts it makes a paused fade of its
 // object's CanvasGroup, or else of its SpriteRenderers, to endValue, which it then plays, reverses,
-// rewinds and pauses. Not the vendor's code; written from what the game's scripts call.
+// rewinds, pauses and rebuilds. Not the vendor's code; written from what the game's scripts call.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -47,5 +47,17 @@ namespace DG.Tweening
         public void DORewind() => GetTweens().ForEach(t => t.Rewind());
 
         public void DOPause() => GetTweens().ForEach(t => t.Pause());
+
+        /// <summary>Drops the tweens built so far and builds them again from the fields, playing.</summary>
+        public void RecreateTweenAndPlay()
+        {
+            _tweens?.ForEach(t =>
+            {
+                t.Pause();
+                t.killed = true;
+            });
+            _tweens = null;
+            DOPlay();
+        }
     }
 }

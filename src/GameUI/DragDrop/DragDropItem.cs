@@ -86,13 +86,13 @@ namespace GameUI.DragDrop
         
         public void OnEndDrag(PointerEventData e)
         {
-            if (!_client.allowDragDrop)
+            // A drag that has begun always ends, even when dragging was disallowed midway.
+            if (!_client.allowDragDrop && !_drag)
             {
                 _drag = false;
                 return;
             }
-            // Skips an end that has no matching begin, for example when dragging was disabled
-            // midway.
+            // Skips an end that has no matching begin.
             if (!_drag)
             {
                 return;
@@ -112,9 +112,9 @@ namespace GameUI.DragDrop
         
         public void OnDrag(PointerEventData e)
         {
+            // While dragging is disallowed the item stays put, and the drag still ends in OnEndDrag.
             if (!_client.allowDragDrop)
             {
-                _drag = false;
                 return;
             }
             if (!_drag)
