@@ -2,6 +2,7 @@ using System.Linq;
 using Example;
 using Game;
 using GameUI;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,6 +12,23 @@ namespace Tests
     public class AgileTests
     {
         private const string Rows = "AgileTopLogPanel/_content/";
+
+        [Fact]
+        public void AResizer_GivesItsAxisTheBasesLength_AndScalesTheOtherAlike()
+        {
+            Engine.Reset();
+            foreach (var (axis, size) in new[] { (RectTransform.Axis.Horizontal, new Vector2(200, 100)), (RectTransform.Axis.Vertical, new Vector2(800, 400)) })
+            {
+                var bar = (RectTransform)new GameObject("Bar", typeof(RectTransform)).transform;
+                bar.sizeDelta = new Vector2(200, 400);
+                var handle = (RectTransform)new GameObject("Handle", typeof(RectTransform)).transform;
+                handle.SetParent(bar, false);
+                handle.sizeDelta = new Vector2(100, 50);
+                handle.gameObject.AddComponent<ResizerWidget>().Set("baseElement", bar).Set("axis", axis);
+                Engine.Step(Driver.FrameTime);
+                Assert.Equal(size, handle.sizeDelta);
+            }
+        }
 
         private static Play ThreeSprints(string url = null) =>
             Play.Agile(url)

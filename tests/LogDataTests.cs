@@ -126,17 +126,21 @@ namespace Tests
         }
     
         [Fact]
-        public void AgileLevelData_GetMission_CountsTheRootsThenTheirChildren()
+        public void AgileLevelData_GetMission_CountsTheRootsThenEachRootsChildren()
         {
             var menu = Mission("Sprint: menu", 0.4f);
             var levels = Mission("Sprint: levels", 0.3f);
             var sounds = Mission("Sprint: sounds", 0.3f);
+            var art = Mission("Sprint: art", 0.2f);
+            var music = Mission("Sprint: music", 0.2f);
             var level = new GameObject("Level").AddComponent<AgileLevelData>()
-                .Set("_missionWrappers", new List<MissionWrapper> { Node(menu, Node(levels), Node(sounds)) });
+                .Set("_missionWrappers", new List<MissionWrapper> { Node(menu, Node(levels), Node(sounds)), Node(art, Node(music)) });
 
             Assert.Same(menu, level.GetMission(0));
-            Assert.Same(levels, level.GetMission(1));
-            Assert.Same(sounds, level.GetMission(2));
+            Assert.Same(art, level.GetMission(1));
+            Assert.Same(levels, level.GetMission(2));
+            Assert.Same(sounds, level.GetMission(3));
+            Assert.Same(music, level.GetMission(4));
             Assert.Null(level.GetMission(-1));
         }
     }

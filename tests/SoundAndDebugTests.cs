@@ -28,6 +28,11 @@ namespace Tests
             Assert.Contains("sound: construct music", play.Screen);
             play.Scene.Mixer.GetFloat("MasterVolume", out var restored);
             Assert.Equal(0, restored);
+            play.Scene.SoundManager.SwitchSounds(false);
+            play.Scene.SoundManager.SwitchSounds(false);
+            play.Scene.SoundManager.SwitchSounds(true);
+            play.Scene.Mixer.GetFloat("MasterVolume", out var restoredOnce);
+            Assert.Equal(0, restoredOnce);
 
             play.Plan("Collect requirements", 1).Plan("Write the code", 2).Plan("Test the site", 3)
                 .Click("StartButtonTutorial/Step1/Next").Do("click _startWorkTaskPoolButton", "wait 0.5");
@@ -39,6 +44,22 @@ namespace Tests
             Assert.Contains("sound: play task done", play.Printed());
         }
     
+        [Fact]
+        public void AWalkThatReplacesAnother_StopsTheEarlierSteps()
+        {
+            var play = new Play().ToWaterfall();
+            var analyst = play.Scene.Specialists[0];
+            var point = play.Scene.Tasks["Collect requirements"].GetWorkPoint();
+            analyst.EnableMove(true);
+            analyst.StartCoroutine(analyst.SetTargetTask(play.Scene.Tasks["Write the code"].GetWorkPoint()));
+            play.Do("wait 0.2");
+            analyst.StartCoroutine(analyst.SetTargetTask(point));
+            while (analyst.transform.position != point.GetTransform().position)
+                play.Do("wait 0.1");
+            play.Do("wait 0.5");
+            Assert.DoesNotContain("sound: Analyst steps", play.Screen);
+        }
+
         private static string[] Planned(Play play) =>
             play.Scene.GameModels[1].GetGameLogData().GetLoggedTasks().OrderBy(t => t.order)
                 .Select(t => t.taskName + " by " + t.workerName).ToArray();

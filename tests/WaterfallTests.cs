@@ -1,8 +1,10 @@
 using Example;
+using System.Collections.Generic;
 using System.Linq;
 using Game;
 using GameUI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -93,6 +95,7 @@ namespace Tests
             var log = play.Scene.GameModels[1].GetGameLogData();
             var task = play.Scene.Tasks["Collect requirements"];
             Assert.False(task.Activated);
+            var entry = log.FindLoggedTask(task.Id);
 
             play.Do($"click {Play.Slot(0)}/_clearButton");
             Assert.Null(log.FindLoggedTask(task.Id));
@@ -102,6 +105,84 @@ namespace Tests
             play.Do("click PlanButton");
             Assert.DoesNotContain("Slot1/TaskWidget(Clone)/_taskName", play.Screen);
             Assert.Contains("Slot2/TaskWidget(Clone)/_taskName: Write the code", play.Screen);
+
+            // The removed entry keeps its order when the emptied slot moves.
+            play.Do("click TopLogPanel/closeTopPanelButton", $"drag {Play.Slot(1)} > {Play.Slot(0)}");
+            Assert.Contains(Play.Slot(0) + "/_taskName: Write the code", play.Screen);
+            Assert.Equal(0, entry.order);
+        }
+
+        [Fact]
+        public void TheWaterfallPanel_DropsATaskItHasNoSlotFor()
+        {
+            var play = new Play().ToWaterfall().Plan("Collect requirements", 1);
+            var entry = play.Scene.GameModels[1].GetGameLogData().GetLoggedTasks()[0];
+            entry.order = -1;
+            play.Scene.WaterfallWidget.AddTask(entry);
+            play.Scene.WaterfallWidget.ClearTasks();
+            entry.order = 0;
+            play.Scene.WaterfallWidget.AddTask(entry);
+        }
+
+        [Fact]
+        public void ATaskSpot_TakesANewStateWhole_AndWithoutWorkPointsIsWorkedAtItsOwnPlace()
+        {
+            var play = new Play().ToWaterfall();
+            var task = play.Scene.Tasks["Write the code"];
+            var wrapper = task.Get<Utils.ObjectWrapper>("_objectWrapper");
+            var state = new GameObject("Other state");
+            state.transform.SetParent(wrapper.transform, false);
+            state.AddComponent<SpriteRenderer>();
+            wrapper.SetNormalState(state.transform);
+            Assert.Same(state, Assert.Single(wrapper.GetNormalState()).gameObject);
+
+            wrapper.Get<List<Utils.WorkPoint>>("_workPoints").Clear();
+            Assert.Equal(wrapper.transform.position, task.GetDoTaskPosition());
+        }
+
+        [Fact]
+        public void TheTaskPanel_ShowsOnlyTheSpecialistsItIsGivenNow()
+        {
+            var play = new Play().ToWaterfall().Do("press Write the code");
+            var panel = play.Scene.TaskPanel.Get<SpecialistPanel>("_specialistSelectPanel");
+            panel.Init(null);
+            panel.AddSpecialist(play.Scene.Specialists[0].Id, null, "Analyst", new List<string>(), null);
+            Assert.Contains("SpecialistTab1/_specialistName: Analyst", play.Screen);
+            Assert.DoesNotContain("SpecialistTab2", play.Screen);
+        }
+
+        [Fact]
+        public void ATweenPlayer_PlaysForTheTimeItIsGiven()
+        {
+            Engine.Reset();
+            var effect = new GameObject("Effect");
+            effect.AddComponent<CanvasGroup>().alpha = 0;
+            effect.AddComponent<DG.Tweening.DOTweenAnimation>().endValue = 1;
+            var go = new GameObject("Player");
+            go.SetActive(false);
+            var player = go.AddComponent<Utils.TweenAnimationPlayer>().Set("_animatedObjects", new List<GameObject> { effect });
+            go.SetActive(true);
+            player.Play(3);
+            for (var t = 0f; t < 1.5f; t += Driver.FrameTime)
+                Engine.Step(Driver.FrameTime);
+            Assert.InRange(effect.GetComponent<CanvasGroup>().alpha, 0.4f, 0.6f);
+        }
+
+        [Fact]
+        public void ADragThatTheGameStopsMidway_StillEndsInTheRow()
+        {
+            var play = new Play().ToWaterfall().Plan("Collect requirements", 1).Plan("Write the code", 2);
+            var slots = play.Scene.BottomLogPanel.Get<List<TaskWidget>>("_taskWidgets");
+            var row = slots[1].transform.parent;
+            var steps = 0;
+            play.Scene.EventSystem.Drag(slots[1].gameObject, slots[0].transform.position, 5, () =>
+            {
+                if (++steps == 2)
+                    slots[1].SetInteractable(false);
+                Engine.Step(Driver.FrameTime);
+            });
+            Assert.Same(row, slots[1].transform.parent);
+            Assert.False(slots[1].GetComponent<GameUI.DragDrop.DragDropReorder>().emptyPlace.gameObject.activeSelf);
         }
     
         [Fact]
@@ -262,6 +343,9 @@ namespace Tests
         {
             var play = new Play().ToWaterfall().Do("click " + Play.Slot(1));
             Assert.Contains(Play.Slot(1) + "/_topImage: <slot selected>", play.Screen);
+            var slots = play.Scene.BottomLogPanel.Get<List<TaskWidget>>("_taskWidgets");
+            Assert.Equal(new Vector3(0, 9, 0), slots[1].Get<Image>("_bodyImage").transform.localPosition);
+            Assert.Equal(Vector3.zero, slots[0].Get<Image>("_bodyImage").transform.localPosition);
             play.Plan("Collect requirements", 1);
             Assert.Contains(Play.Slot(1) + "/_taskName: Collect requirements", play.Screen);
             Assert.Contains(Play.Slot(2) + "/_topImage: <slot selected>", play.Screen);
