@@ -172,11 +172,6 @@ namespace GameUI
         public void AddTask(LoggedTask loggedTask)
         {
             // A task whose order is outside the pool, or whose container is empty, is dropped.
-            if (loggedTask.order >= _pool.Count)
-            {
-                return;
-            }
-
             var w = GetWidgetByOrder(loggedTask.order);
             if (w == null)
             {

@@ -86,13 +86,8 @@ namespace GameUI.DragDrop
         
         public void OnEndDrag(PointerEventData e)
         {
-            // A drag that has begun always ends, even when dragging was disallowed midway.
-            if (!_client.allowDragDrop && !_drag)
-            {
-                _drag = false;
-                return;
-            }
-            // Skips an end that has no matching begin.
+            // Skips an end that has no matching begin. A drag that has begun always ends, even when
+            // dragging was disallowed midway.
             if (!_drag)
             {
                 return;
