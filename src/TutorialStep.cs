@@ -33,26 +33,25 @@ public class TutorialStep : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        // Locals are read as assigned: xMin holds anchorMin.y and yMin holds anchorMin.x.
-        var xMin = _mask.anchorMin.y;
+        var yMin = _mask.anchorMin.y;
         var xMax = _mask.anchorMax.x;
-        var yMin = _mask.anchorMin.x;
+        var xMin = _mask.anchorMin.x;
         var yMax = _mask.anchorMax.y;
 
         _top.anchorMin = new Vector2(0, yMax);
 
-        _left.anchorMin = new Vector2(0, xMin);
-        _left.anchorMax = new Vector2(yMin, yMax);
+        _left.anchorMin = new Vector2(0, yMin);
+        _left.anchorMax = new Vector2(xMin, yMax);
         _left.offsetMax = Vector2.zero;
         _left.offsetMin = Vector2.zero;
 
-        _right.anchorMin = new Vector2(xMax, xMin);
+        _right.anchorMin = new Vector2(xMax, yMin);
         _right.anchorMax = new Vector2(1, yMax);
         _right.offsetMin = Vector2.zero;
         _right.offsetMax = Vector2.zero;
         _right.anchoredPosition = Vector2.zero;
         
-        _bottom.anchorMax = new Vector2(1, xMin);
+        _bottom.anchorMax = new Vector2(1, yMin);
     }
 
     public void SetEnable(bool enable)

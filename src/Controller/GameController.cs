@@ -100,8 +100,8 @@ namespace Controller
                                   (1 << LayerMask.NameToLayer("Interactive")) +
                                   (1 << LayerMask.NameToLayer("Geometry")) +
                                   (1 << LayerMask.NameToLayer("UI"));
-            // Hover tests are limited to the Interactive layer, while clicks also hit Player,
-            // Geometry and UI so that those objects can block a click.
+            // Meant for hover tests, but nothing reads it: the hover raycast in Update uses
+            // pushButtonLayerMask, as clicks do.
             overInteractiveObjectLayerMask = 1 << LayerMask.NameToLayer("Interactive");
 
             _mainCamera = UnityEngine.Camera.main;
@@ -122,12 +122,12 @@ namespace Controller
             // заранее выключаем ненужные объекты
             foreach (UnityEngine.Object o in FindObjectsOfType(typeof(Utils.ControllerWrapper)))
             {
-                Utils.ControllerWrapper controller = o as Utils.ControllerWrapper;
-                // The null check is on the object before the cast, so a wrapper that fails the
+                Utils.ControllerWrapper wrapper = o as Utils.ControllerWrapper;
+                // The null check is on the object before the cast, so an object that fails the
                 // cast would throw here; FindObjectsOfType with this type returns only wrappers.
-                if (o != null && controller.GetControllerType() != Utils.ControllerType.Character)
+                if (o != null && wrapper.GetControllerType() != Utils.ControllerType.Character)
                 {
-                    UnityEngine.Collider collider = controller.gameObject.GetComponent<UnityEngine.Collider>();
+                    UnityEngine.Collider collider = wrapper.gameObject.GetComponent<UnityEngine.Collider>();
                     if (collider != null)
                     {
                         collider.enabled = false;
@@ -309,7 +309,7 @@ namespace Controller
             }
         }
 
-        // Запуск новой Missionи
+        // Запуск новой миссии
         private void StartMission(GameMission gameMission)
         {
             // The start animation is switched off until every task of the new mission is assigned
@@ -562,10 +562,10 @@ namespace Controller
             }
 
             // Tasks already done with success show their result box and can't be assigned again.
-            Game.LoggedTask task2 = _gameModel.GetGameLogData().FindLoggedTask(task.Id);
-            if (task2 != null && task2.result == Game.TaskResultType.Success)
+            Game.LoggedTask loggedTask = _gameModel.GetGameLogData().FindLoggedTask(task.Id);
+            if (loggedTask != null && loggedTask.result == Game.TaskResultType.Success)
             {
-                _guiManager.OpenResultBox(task2, false);
+                _guiManager.OpenResultBox(loggedTask, false);
             }
             else
             {
@@ -813,11 +813,10 @@ namespace Controller
                 // off to a free point first; Find returns null if no specialist has that job.
                 if (task.IsUsedWorkPoint() && jobType != specialist.JobType)
                 {
-                    Game.SpecialistController specialist2 = _gameModel.GetSpecialists().Find(s => s.JobType == jobType);
-                    specialist2.EnableMove(true);
-                    yield return specialist2.SetTargetTask(task.GetUnusedWorkPoint());
-                    specialist2.EnableMove(false);
-                    specialist2 = null;
+                    Game.SpecialistController occupyingSpecialist = _gameModel.GetSpecialists().Find(s => s.JobType == jobType);
+                    occupyingSpecialist.EnableMove(true);
+                    yield return occupyingSpecialist.SetTargetTask(task.GetUnusedWorkPoint());
+                    occupyingSpecialist.EnableMove(false);
                 }
 
                 specialist.EnableMove(true);
@@ -892,7 +891,6 @@ namespace Controller
             else
             {
                 StopWorkPool();
-                yield break;
             }
         }
 
@@ -1192,7 +1190,7 @@ namespace Controller
             return _gameModel.GetSpecialists();
         }
 
-        public string GetСertificateUrl()
+        public string GetCertificateUrl()
         {
             return _certificateUrl;
         }

@@ -15,9 +15,9 @@ namespace Controller
             int weight,
             int indexSpecialist)
         {
-            this._index = index;
-            this._weight = weight;
-            this._indexSpecialist = indexSpecialist;
+            _index = index;
+            _weight = weight;
+            _indexSpecialist = indexSpecialist;
         }
 
         public int GetIndex()

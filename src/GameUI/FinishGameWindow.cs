@@ -81,7 +81,7 @@ namespace GameUI
         {
             if(!_finishWithoutCertificate)
             {
-                Application.OpenURL(_gameController.GetСertificateUrl());
+                Application.OpenURL(_gameController.GetCertificateUrl());
             }
             else
             {
