@@ -272,7 +272,7 @@ namespace Controller
 
             // A next mission is shown only while the level progress is below 1.0, for example 0.6;
             // at 1.0 or more the level ends even if another mission exists.
-            if (_gameModel.GetCurrentLevel().ActiveNextMission() && _gameModel.GetGameLogData().GetLevelProgress() < 1.0f)
+            if (_gameModel.GetCurrentLevel().HasNextMission() && _gameModel.GetGameLogData().GetLevelProgress() < 1.0f)
             {
                 if (_showDialogPanelEvent != null)
                 {

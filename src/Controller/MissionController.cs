@@ -50,7 +50,7 @@ namespace Controller
                 var agent = s.GetComponent<NavMeshAgent>();
                 if (agent) agent.enabled = false;
 
-                var destiny = _mission?.GetSpecialistPositions(s.JobType);
+                var destiny = _mission?.GetSpecialistPosition(s.JobType);
                 // With no mission or no spot for this job type, the character stays put.
                 if (destiny) s.transform.SetPositionAndRotation(destiny.position, destiny.rotation);
 

@@ -26,17 +26,17 @@ namespace Game
         /// <summary>
         /// Removes every entry for that task id, not just the first one.
         /// </summary>
-        public void Remove(int loggedTask)
+        public void Remove(int taskId)
         {
-            _loggedTasks.RemoveAll((t) => t.taskId == loggedTask);
+            _loggedTasks.RemoveAll((t) => t.taskId == taskId);
         }
 
         public void RefreshLoggedTask(LoggedTask loggedTask, UnityEvent<LoggedTask> refreshTaskAction)
         {
-            int id = _loggedTasks.FindIndex((t) => t.taskId == loggedTask.taskId);
+            int index = _loggedTasks.FindIndex((t) => t.taskId == loggedTask.taskId);
             // Assumes an entry for the task id exists.
-            _loggedTasks[id].Refresh(loggedTask);
-            refreshTaskAction?.Invoke(_loggedTasks[id]);
+            _loggedTasks[index].Refresh(loggedTask);
+            refreshTaskAction?.Invoke(_loggedTasks[index]);
         }
         
         /// <summary>

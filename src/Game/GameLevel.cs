@@ -103,9 +103,9 @@ namespace Game
         /// <summary>
         /// Returns false when there is no level data.
         /// </summary>
-        public bool ActiveNextMission()
+        public bool HasNextMission()
         {
-            return _levelData != null && _levelData.ActiveNextMission();
+            return _levelData != null && _levelData.HasNextMission();
         }
         
         /// <summary>

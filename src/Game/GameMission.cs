@@ -61,7 +61,7 @@ namespace Game
         /// <summary>
         /// Throws when no entry matches the job type, because Find returns null.
         /// </summary>
-        public Transform GetSpecialistPositions(JobType jobType)
+        public Transform GetSpecialistPosition(JobType jobType)
         {
             return _specialistPositions.Find(sP => sP.JobType == jobType).Position;
         }

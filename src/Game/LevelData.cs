@@ -71,10 +71,9 @@ namespace Game
         /// <summary>
         /// Reports only whether any mission is still available. It changes no state.
         /// </summary>
-        public override bool ActiveNextMission()
+        public override bool HasNextMission()
         {
-            var availableMissions = GetAvailableMissions();
-            return availableMissions.Count > 0;
+            return GetAvailableMissions().Count > 0;
         }
 
         public string GetLevelTarget()
@@ -138,8 +137,8 @@ namespace Game
         }
     }
     /// <summary>
-    /// Base for both methodologies. Each override returns null, false or nothing when a level type
-    /// does not support it.
+    /// Base for both methodologies. These base methods return null, false or nothing; each level
+    /// type overrides the ones it supports.
     /// </summary>
     public class LevelData : MonoBehaviour
     {
@@ -152,7 +151,7 @@ namespace Game
             return null;
         }
 
-        public virtual bool ActiveNextMission()
+        public virtual bool HasNextMission()
         {
             return false;
         }

@@ -17,10 +17,10 @@ namespace Game
         public TaskResultType result;
         public string description;
         public string requirementSpecialist;
+        public bool dirty = false;
         /// <summary>
         /// order -1 means no position has been assigned yet.
         /// </summary>
-        public bool dirty = false;
         public int order = -1;
         public LoggedTask()
         {

@@ -170,7 +170,7 @@ namespace Game
         {
             var arrivedTask = false;
 
-            while (arrivedTask == false)
+            while (!arrivedTask)
             {
                 // calculate distance without height differences
                 var distance = Vector3.Distance(
