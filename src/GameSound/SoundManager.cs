@@ -44,8 +44,7 @@ namespace GameSound
 
         private void Awake()
         {
-            // Reads the current mixer level so the pool starts from the volume set in the mixer
-            // asset.
+            // Stores the mixer's starting level in _maxValue; nothing else reads it.
             _audioMixer.GetFloat(_volumeParamName, out _maxValue);
         }
 

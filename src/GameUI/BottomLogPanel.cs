@@ -204,7 +204,7 @@ namespace GameUI
             _reportOrderChanged?.Invoke();
         }
 
-        private void ReorderWidgets(IEnumerable<LoggedTask> taSsks)
+        private void ReorderWidgets(IEnumerable<LoggedTask> tasks)
         {
             ReorderTaskWidgets();
         }
@@ -382,9 +382,8 @@ namespace GameUI
         public void RemoveTask(int taskId)
         {
             _removeTask?.Invoke(taskId);
-            var levelMethodologyType = _currentMethodologyType;
 
-            if (levelMethodologyType == MethodologyType.Waterfall)
+            if (_currentMethodologyType == MethodologyType.Waterfall)
             {
                 _outsideRemoveWaterfallTaskEvent?.Invoke(taskId);
             }

@@ -59,8 +59,7 @@ namespace GameUI
         {
             // Collects every TaskIcon present in the scene at Start. Icons created later are never
             // known to this manager.
-            TaskIcon[] tasks = FindObjectsOfType<TaskIcon>();
-            taskIcons.AddRange(tasks);
+            taskIcons.AddRange(FindObjectsOfType<TaskIcon>());
 
             // An inactive widget is briefly activated so its own SetActive(false) logic can run.
             // Widgets already active are left alone.
@@ -160,7 +159,7 @@ namespace GameUI
             SetIconsActive(true);
             closeTask?.Invoke();
 
-            // Selecting 0 clears the task selection in the log.
+            // Selecting 0 moves the log's selection to an empty slot.
             logPanel?.SelectTask(0);
         }
 

@@ -128,7 +128,7 @@ namespace GameUI
         }
 
         /// <summary>
-        /// Unfinished tasks show their requirements. Succeeded tasks show only the name and a
+        /// Tasks that did not succeed show their requirements. Succeeded tasks show only the name and a
         /// completed mark.
         /// </summary>
         public void OpenTaskPopup(RectTransform rectTransform, int taskId)

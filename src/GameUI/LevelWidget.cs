@@ -136,9 +136,9 @@ namespace GameUI
         public void ReorderTaskWidgets(IEnumerable<LoggedTask> tasks)
         {
             var widgets = new List<TaskWidget>();
-            for (int mission = 0; mission < maxTaskCount; mission++)
+            for (int slot = 0; slot < maxTaskCount; slot++)
             {
-                var taskObj = content.GetChild(_gameLogData.GetMissionIndex() * maxTaskCount + mission);
+                var taskObj = content.GetChild(_gameLogData.GetMissionIndex() * maxTaskCount + slot);
                 if (taskObj == null)
                 {
                     continue;

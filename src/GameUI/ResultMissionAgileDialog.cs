@@ -72,19 +72,19 @@ namespace GameUI
             StopAllCoroutines();
         }
 
-        private IEnumerator WaitProgressbarAnimation(float points)
+        private IEnumerator WaitProgressbarAnimation(float progress)
         {
             yield return new WaitForSeconds(_delayProgressbarAnimaitionAnimation);
-            PlayProgressBarAnimation(points);
+            PlayProgressBarAnimation(progress);
         }
 
-        private void PlayProgressBarAnimation(float points)
+        private void PlayProgressBarAnimation(float progress)
         {
             // The duration scales with the target value. For example, a fill speed of 0.5 takes
             // 1.3 seconds to reach 0.65.
-            float duration = points / _fillSpeed;
+            float duration = progress / _fillSpeed;
             _playSoundProgressbarAnimation?.Invoke(_soundProgressbarAnimation);
-            _slider.DOValue(points, duration).SetEase(_curve);
+            _slider.DOValue(progress, duration).SetEase(_curve);
         }
     }
 }

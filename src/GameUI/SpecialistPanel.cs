@@ -90,20 +90,20 @@ namespace GameUI
                 if (sT.SpecialistId == specialistId)
                 {
                     sT?.SetActiveSpesialict(true);
-                    var s = "";
+                    var descriptionText = "";
                     var descriptions = sT?.GetDescription();
                     for (int i = 0; i < descriptions.Count; i++)
                     {
                         // Each skill goes on its own line, so the composed text starts with a
                         // newline, e.g. two skills give "\nA\nB" before the specialist prefix
                         // wraps it.
-                        s += "\n";
-                        s += string.Format(_prefixSkillDescription, descriptions[i]);
+                        descriptionText += "\n";
+                        descriptionText += string.Format(_prefixSkillDescription, descriptions[i]);
                     }
 
                     // _prefixSpecialistDescription needs a {0} slot for the skill lines.
-                    s = string.Format(_prefixSpecialistDescription, s);
-                    _descriptionSpesialist?.SetText(s);
+                    descriptionText = string.Format(_prefixSpecialistDescription, descriptionText);
+                    _descriptionSpesialist?.SetText(descriptionText);
                     _applyButtonText?.SetText(_initedSelectedSpecialistId == specialistId
                         ? _selectedState
                         : _selectState);

@@ -50,11 +50,11 @@ namespace GameUI
             if (_iconSetter == null || !_used)
                 return;
 
-            Vector3 viewPort = _camera.WorldToScreenPoint(_iconSetter.GetIconPosition());
+            Vector3 screenPoint = _camera.WorldToScreenPoint(_iconSetter.GetIconPosition());
             // Screen z holds the depth from the camera; it is zeroed so the marker sits flat on
             // the UI plane.
-            viewPort.Set(viewPort.x, viewPort.y, 0f);
-            transform.SetPositionAndRotation(viewPort, Quaternion.identity);
+            screenPoint.Set(screenPoint.x, screenPoint.y, 0f);
+            transform.SetPositionAndRotation(screenPoint, Quaternion.identity);
         }
 
         private void SetActive(bool active)

@@ -105,8 +105,6 @@ namespace GameUI
             _dragDropItem.onBeginDrag += DragDropItemOnBeginDrag;
             _dragDropItem.onEndDrag += DragDropItemOnEndDrag;
 
-            // Clear runs before the base scale and position are captured, so the body transform is
-            // read in its unselected state.
             Clear();
             // The body's layout scale and position become the reference values that selection
             // scales and offsets from, before SetSelect(false) puts the body there.

@@ -47,11 +47,11 @@ namespace Utils
 		public void SetController(GameObject controller)
 		{
 			_controller = controller;
-			Collider tmp = GetComponent<Collider>();
+			Collider clickCollider = GetComponent<Collider>();
 			// The collider is only enabled while a controller is set, so an empty wrapper cannot
 			// be clicked.
-			if (tmp != null)
-				tmp.enabled = controller != null;
+			if (clickCollider != null)
+				clickCollider.enabled = controller != null;
 			DetectType();
 		}
 	}

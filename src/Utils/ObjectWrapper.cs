@@ -101,12 +101,12 @@ namespace Utils
 			// and their Awake runs; its visibility then comes from SetVisible.
 			state.gameObject.SetActive(true);
 
-			var tmp = state.gameObject.GetComponentsInChildren<SpriteRendererControl>();
+			var found = state.gameObject.GetComponentsInChildren<SpriteRendererControl>();
 			// A new list each time, so a state set later replaces the controls of the one before.
 			control = new List<SpriteRendererControl>();
 
-			if (tmp.Length > 0)
-				control.AddRange(tmp);
+			if (found.Length > 0)
+				control.AddRange(found);
 			else
 				control.Add(state.gameObject.AddComponent<SpriteRendererControl>());
 

@@ -91,21 +91,21 @@ namespace VisualUtils
 		}
 
 		/// <summary>
-		/// Despite its name, fade is a visibility flag. False hides every renderer and collider and
-		/// records which ones were enabled. True re-enables only the recorded ones.
+		/// False hides every renderer and collider and records which ones were enabled. True
+		/// re-enables only the recorded ones.
 		/// </summary>
-		public void SetVisible(bool fade)
+		public void SetVisible(bool visible)
 		{
-			SetEnable(_spriteRenderers, _spriteRendererIndexes, fade);
-			SetEnable(_meshRenderers, _meshRendererIndexes, fade);
-			SetColliderEnable(_colliders, _colliderIndexes, fade);
+			SetEnable(_spriteRenderers, _spriteRendererIndexes, visible);
+			SetEnable(_meshRenderers, _meshRendererIndexes, visible);
+			SetColliderEnable(_colliders, _colliderIndexes, visible);
 		}
 
-		private void SetEnable<T>(List<T> rendererlist, List<int> indexes, bool fade) where T : Renderer
+		private void SetEnable<T>(List<T> rendererlist, List<int> indexes, bool enable) where T : Renderer
 		{
 			// The index list is rebuilt on every hide. Things that were already disabled are left
 			// out, so showing again does not turn them on.
-			if (!fade)
+			if (!enable)
 			{
 				indexes.Clear();
 				for (int i = 0; i < rendererlist.Count; i++)
@@ -127,24 +127,24 @@ namespace VisualUtils
 			}
 		}
 
-		private void SetColliderEnable<T>(List<T> rendererlist, List<int> indexes, bool fade) where T : Collider
+		private void SetColliderEnable<T>(List<T> colliders, List<int> indexes, bool enable) where T : Collider
 		{
-			if (!fade)
+			if (!enable)
 			{
 				indexes.Clear();
-				for (int i = 0; i < rendererlist.Count; i++)
+				for (int i = 0; i < colliders.Count; i++)
 				{
-					if (rendererlist[i].enabled)
+					if (colliders[i].enabled)
 						indexes.Add(i);
 
-					rendererlist[i].enabled = false;
+					colliders[i].enabled = false;
 				}
 			}
 			else
 			{
 				for (int i = 0; i < indexes.Count; i++)
 				{
-					rendererlist[indexes[i]].enabled = true;
+					colliders[indexes[i]].enabled = true;
 				}
 			}
 		}

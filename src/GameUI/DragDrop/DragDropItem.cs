@@ -53,7 +53,7 @@ namespace GameUI.DragDrop
         private void Awake()
         {
             // Both components are required on the same object; a missing IDragDropItemClient makes
-            // every drag handler throw.
+            // the begin and drag handlers throw.
             _client = gameObject.GetComponent<IDragDropItemClient>();
             _clientTransform = gameObject.GetComponent<RectTransform>();
         }
