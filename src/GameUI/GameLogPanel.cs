@@ -128,8 +128,8 @@ namespace GameUI
         }
 
         /// <summary>
-        /// Tasks that did not succeed show their requirements. Succeeded tasks show only the name and a
-        /// completed mark.
+        /// Tasks that did not succeed show their requirements. Succeeded tasks show only the name
+        /// and a completed mark.
         /// </summary>
         public void OpenTaskPopup(RectTransform rectTransform, int taskId)
         {
